@@ -1,0 +1,108 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Every card of the run. StoreCopy remembers the cards and RevertToCopy brings each of them back
+/// from the hand, the boards and the discard pile. DrawCard takes a random card out, and an empty
+/// deck first takes back the cards discarded since. In the select state a click picks a card.
+/// </summary>
+public class Deck : VisualCardCollection
+{
+    public bool canSelectNonBasicCards;
+
+    private int maxSelections;
+    private List<CardInstance> selectedCards = new List<CardInstance>();
+    private List<CardInstance> discardPile = new List<CardInstance>();
+    private List<CardInstance> storedCopy = new List<CardInstance>();
+
+    public void StoreCopy()
+    {
+        storedCopy = new List<CardInstance>(cards);
+    }
+
+    public void RevertToCopy()
+    {
+        foreach (CardInstance card in storedCopy)
+        {
+            if (card.GetCollection() != this)
+            {
+                discardPile.Remove(card);
+                AddCard(card);
+            }
+        }
+        UpdateCardPositions();
+    }
+
+    public CardInstance DrawCard()
+    {
+        if (cards.Count == 0)
+        {
+            foreach (CardInstance card in discardPile)
+            {
+                AddCard(card);
+            }
+            discardPile.Clear();
+        }
+        CardInstance drawn = GetRandomCard();
+        RemoveCard(drawn, true);
+        return drawn;
+    }
+
+    public CardInstance GetRandomCard()
+    {
+        return cards[Random.Range(0, cards.Count)];
+    }
+
+    // Discarded cards wait, hidden, until the deck runs out or RevertToCopy.
+    public void Discard(CardInstance card)
+    {
+        if (card.GetCollection() != null)
+        {
+            card.GetCollection().RemoveCard(card, true);
+        }
+        discardPile.Add(card);
+        card.transform.SetParent(transform, false);
+        card.gameObject.SetActive(false);
+    }
+
+    public void SetMaxSelections(int max)
+    {
+        maxSelections = max;
+    }
+
+    public bool AllSelected()
+    {
+        return selectedCards.Count == maxSelections;
+    }
+
+    public List<CardInstance> GetSelectedCards()
+    {
+        return selectedCards;
+    }
+
+    public void DeselectAllCards()
+    {
+        foreach (CardInstance card in selectedCards)
+        {
+            card.ShowSelected(false);
+        }
+        selectedCards.Clear();
+    }
+
+    public void ToggleSelection(CardInstance card)
+    {
+        if (GetState() != State.Select)
+            return;
+
+        if (selectedCards.Remove(card))
+        {
+            card.ShowSelected(false);
+        }
+        // Only basic cards can be picked unless canSelectNonBasicCards, and at most maxSelections.
+        else if (selectedCards.Count < maxSelections && (canSelectNonBasicCards || card.GetCard().GetCardType() == CardType.Basic))
+        {
+            selectedCards.Add(card);
+            card.ShowSelected(true);
+        }
+    }
+}

@@ -261,7 +261,7 @@ namespace UnityEngine
             string path = parentPath + PathName(t, siblings);
             string shown = "";
             Text text = t.GetComponent<Text>();
-            if (text != null)
+            if (!string.IsNullOrEmpty(text?.text))
                 shown += " \"" + text.text.Replace("\n", "\\n") + "\"";
             Image image = t.GetComponent<Image>();
             if (image?.sprite != null)

@@ -75,10 +75,10 @@ public abstract class GameTest
         return Lines(collection + "/Card").Where(l => l.EndsWith(" button")).Select(PathOf).ToList();
     }
 
-    // Each card of the deck as "Element value".
+    // Each card of the deck as "Element value"; a transmutation card shows no value.
     protected static List<string> DeckCards()
     {
-        return Cards(DeckPath).Select(c => Lines(c + ":")[0].Split(' ')[2] + " " + Lines(c + "/Value:")[0].Split('"')[1]).ToList();
+        return Cards(DeckPath).Select(c => Lines(c + ":")[0].Split(' ')[2] + " " + string.Concat(Lines(c + "/Value:").Select(l => l.Split('"')[1]))).ToList();
     }
 
     protected static string[] ClickableEvents()
@@ -102,11 +102,12 @@ public abstract class GameTest
         return PlayerManager.instance.talismanLists.SelectMany(l => (Talisman[])talismans.GetValue(l)).First(t => t.name == name);
     }
 
-    // Moves a deck card into the hand, as a lucky draw would.
+    // Moves a card of the deck or the hand to the hand's end, as a lucky draw would.
     protected static string StackHand(System.Func<Card, bool> which)
     {
-        CardInstance card = Find<Deck>(DeckPath).GetCardInstances().First(c => which(c.GetCard()));
-        Find<VisualCardCollection>(Hand).AddCard(card, true);
+        VisualCardCollection hand = Find<VisualCardCollection>(Hand);
+        CardInstance card = Find<Deck>(DeckPath).GetCardInstances().Concat(hand.GetCardInstances()).First(c => which(c.GetCard()));
+        hand.AddCard(card, true);
         return Cards(Hand).Last();
     }
 

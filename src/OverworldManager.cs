@@ -592,15 +592,16 @@ public class OverworldManager : BoardInteraction
         }
 
         //Determines what options should be highlighted
+        bool foundActive = false;
         for (int i = 0; i < options.Count; i++)
         {
             TextEncounterOption option = options[i];
-            if (option.IsActive(board))
+            if (!foundActive && option.IsActive(board))
             {
                 // Child 0 of each option is its highlight. Only the first active option is lit,
-                // and the loop stops there, leaving options after it untouched.
+                // and every option after it goes dark.
                 textEncounterOptionsParent.GetChild(i).GetChild(0).gameObject.SetActive(true);
-                break;
+                foundActive = true;
             }
             else
             {

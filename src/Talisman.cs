@@ -31,8 +31,7 @@ public abstract class Talisman : ScriptableObject {
     public int Activate(Board board, bool upgraded=false)
     {
         if (IsActive(board)) {
-            // The log always shows the base attack, even when the upgraded value is returned.
-            Debug.Log("Talisman " + name + " activated for " + attack + " damage");
+            Debug.Log("Talisman " + name + " activated for " + GetAttack(upgraded) + " damage");
             if(upgraded)
                 return upgradedAttack;
             return attack;

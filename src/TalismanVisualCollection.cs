@@ -32,9 +32,6 @@ public class TalismanVisualCollection : MonoBehaviour {
     public void AddTalisman(Talisman selectedTalisman)
     {
 
-        // The click handler captures this index, so it refers to the wrong talisman, or past the
-        // end, once an earlier talisman self-destructs.
-        int currentTalismanAdded = talismans.Count;
         talismans.Add(selectedTalisman);
         descriptionOn.Add(true);
         talismanUpgraded.Add(false);
@@ -53,7 +50,9 @@ public class TalismanVisualCollection : MonoBehaviour {
         talismanVisual.transform.GetChild(0).GetChild(0).localScale = initialTalismanAuraScale * Vector3.one;
 
         talismanVisual.transform.GetChild(0).GetChild(2).GetComponent<Image>().sprite = selectedTalisman.GetIcon();
-        talismanVisual.transform.GetChild(0).GetChild(2).GetComponent<Button>().onClick.AddListener(() => TalismanClicked(currentTalismanAdded));
+        // The click handler reads the visual's place when clicked, which stays its talisman's index
+        // after an earlier talisman self-destructs.
+        talismanVisual.transform.GetChild(0).GetChild(2).GetComponent<Button>().onClick.AddListener(() => TalismanClicked(talismanVisual.transform.GetSiblingIndex()));
 
         PlayerManager.instance.CreateUIForText(selectedTalisman.GetDescription(), talismanVisual.transform.GetChild(1).GetChild(0));
         PlayerManager.instance.CreateUIForText(selectedTalisman.GetAttack() + "[Sword]", talismanVisual.transform.GetChild(1).GetChild(1));
@@ -82,9 +81,11 @@ public class TalismanVisualCollection : MonoBehaviour {
                     talismans.RemoveAt(i);
                     talismanUpgraded.RemoveAt(i);
                     descriptionOn.RemoveAt(i);
-                    // Destroy is deferred to the end of the frame, so the child count and the
-                    // GetChild indexes still include this visual.
-                    Destroy(transform.GetChild(i).gameObject);
+                    // Destroy is deferred to the end of the frame, so the visual leaves this
+                    // transform first and GetChild(i) finds the next talisman's visual.
+                    Transform visual = transform.GetChild(i);
+                    visual.SetParent(null);
+                    Destroy(visual.gameObject);
                     i--;
                 }
             }

@@ -111,6 +111,16 @@ public abstract class GameTest
         return Cards(Hand).Last();
     }
 
+    // The combat board holding just these cards.
+    protected static Board BoardOf(params Card[] cards)
+    {
+        Board board = Find<Board>(Book + "Combat/Board");
+        board.Empty(false);
+        foreach (Card card in cards)
+            board.AddCard(CardInstance.InstantiateCard(card));
+        return board;
+    }
+
     // Plays the whole hand each turn until the fight ends.
     protected static void WinFight()
     {

@@ -98,7 +98,7 @@ public static class GameScene
             "totalValueDisplay", totalValue);
     }
 
-    public static Sprite[] GetSprites(params string[] names)
+    private static Sprite[] GetSprites(params string[] names)
     {
         Sprite[] found = new Sprite[names.Length];
         for (int i = 0; i < names.Length; i++)

@@ -57,8 +57,9 @@ public class CombatManager : BoardInteraction
         enemy.UpdateHealthDisplay();
         player.attack = 0;
         attackDisplay.text = string.Empty;
-        PlayerManager.instance.TalismansEndAttack();
+        // The board empties first, so that no talisman stays lit for the empty board.
         board.Empty(true);
+        PlayerManager.instance.TalismansEndAttack();
 
         if (enemy.GetStats().GetHealth() <= 0)
         {

@@ -30,6 +30,9 @@ public class FightTests : GameTest
         Assert.Equal(50 - System.Math.Max(0, enemy.GetStats().attack - 2), PlayerManager.instance.GetStats().GetHealth());
         Assert.Empty(Cards(Board));
         Assert.Equal(5, Cards(Hand).Count);
+        // Low ("<15") meets the emptied board, but a turn ends with every aura off.
+        Assert.Contains("Low", TalismanIcons());
+        Assert.DoesNotContain(Lines(Book + "Talismans/"), l => l.Contains("/Visual/Aura"));
 
         WinFight();
         Assert.Contains(Lines(Book + "Result/Text")[0].Split('"')[1], new[] { "The enemy falls. Its power flows into one of my talismans.", "One last blow and the way is clear. A talisman glows brighter." });
@@ -43,6 +46,7 @@ public class FightTests : GameTest
         Assert.Equal(Named(icon).GetAttack(true) + "", Lines(Book + "Talismans/Talisman(Clone)#0/Description/Attack/")[0].Split('"')[1]);
         Assert.Empty(Lines(Book + "Result"));
         Assert.All(ClickableEvents(), e => Assert.Contains("Step(Clone)#1/", e));
+        Assert.DoesNotContain(Lines(Book + "Talismans/"), l => l.Contains("/Visual/Aura"));
     }
 
     [Fact]

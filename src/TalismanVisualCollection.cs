@@ -183,7 +183,7 @@ public class TalismanVisualCollection : MonoBehaviour {
         }
         else
         {
-            // Guards against an index left stale by a removed talisman.
+            // Only an index of a talisman in the row toggles its description.
             if (i < descriptionOn.Count)
             {
                 descriptionOn[i] = !descriptionOn[i];

@@ -9,8 +9,9 @@ using static SceneBuilder;
 public static class GameAssets
 {
     /// <summary>
-    /// With maxLevel 3: list 0 starts the run, lists 1 to 3 are the boss rewards of each level, and
-    /// 3 + level is the treasure list of a level, which also gives the two other starting talismans.
+    /// With maxLevel 3: list 0 starts the run, lists 1 and 2 are the boss rewards of levels 1 and 2
+    /// (list 3 is never drawn, as the level 3 boss ends the demo), and 3 + level is the treasure
+    /// list of a level, which also gives the two other starting talismans.
     /// </summary>
     public static TalismanList[] GetTalismanLists()
     {

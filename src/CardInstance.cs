@@ -10,6 +10,8 @@ using UnityEngine.UI;
 public class CardInstance : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 {
     [SerializeField]
+    private Image backgroundImage;
+    [SerializeField]
     private Image cardImage;
     [SerializeField]
     private Text valueText;
@@ -53,6 +55,7 @@ public class CardInstance : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 
     private void UpdateCardImage()
     {
+        backgroundImage.sprite = PlayerManager.instance.GetBackgroundFromCardType(card.GetCardType());
         cardImage.sprite = card.GetPresetSprite();
         // Transmutation cards show what they do with their sprite alone.
         valueText.text = card.GetCardType() == CardType.Basic ? card.GetValue().ToString() : string.Empty;
@@ -70,6 +73,7 @@ public class CardInstance : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 
     public void Fade(float alpha)
     {
+        SetAlpha(backgroundImage, alpha);
         SetAlpha(cardImage, alpha);
         SetAlpha(valueText, alpha);
     }
@@ -109,6 +113,7 @@ public class CardInstance : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
     // Fades the card out before it is destroyed; returns the seconds the fade takes.
     public float DestroyCardAnimation()
     {
+        StartCoroutine(AnimationManager.instance.AnimateAlpha(0.5f, backgroundImage, 1, 0));
         StartCoroutine(AnimationManager.instance.AnimateAlpha(0.5f, cardImage, 1, 0));
         return 0.5f * AnimationManager.instance.GetAnimationTime();
     }

@@ -78,7 +78,7 @@ public abstract class GameTest
     // Each card of the deck as "Element value"; a transmutation card shows no value.
     protected static List<string> DeckCards()
     {
-        return Cards(DeckPath).Select(c => Lines(c + ":")[0].Split(' ')[2] + " " + string.Concat(Lines(c + "/Value:").Select(l => l.Split('"')[1]))).ToList();
+        return Cards(DeckPath).Select(c => Lines(c + "/Picture:")[0].Split(' ')[2] + " " + string.Concat(Lines(c + "/Value:").Select(l => l.Split('"')[1]))).ToList();
     }
 
     protected static string[] ClickableEvents()

@@ -100,7 +100,9 @@ public class ResultTests : GameTest
         Assert.Contains("PlusOne", offers);
         Click(Reward + "#0");
         Assert.Equal(37, DeckCards().Count);
-        Assert.Single(Lines(DeckPath), l => l.EndsWith("image " + offers[0] + " button"));
+        Assert.Single(Lines(DeckPath), l => l.EndsWith("/Picture: image " + offers[0]));
+        // Each card shows the background of its kind; the new card is the deck's last.
+        Assert.Equal(Enumerable.Repeat("BasicCard", 36).Append("TransmutationCard"), Cards(DeckPath).Select(c => Lines(c + ":")[0].Split(' ')[2]));
 
         Click(ClickableEvents()[0]);
         Drag(StackHand(c => c is BaseTransmutationCard), Book + "Encounter/Board");

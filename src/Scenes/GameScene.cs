@@ -125,7 +125,8 @@ public static class GameScene
         GameObject card = Host.Prefab("Card");
         CardInstance cardInstance = card.AddComponent<CardInstance>();
         card.AddComponent<Button>().onClick.AddPersistentListener(cardInstance.Clicked);
-        Serialized.Set(cardInstance, "cardImage", card.AddComponent<Image>(), "valueText", AddText("Value", card.transform),
+        Serialized.Set(cardInstance, "backgroundImage", card.AddComponent<Image>(), "cardImage", AddImage("Picture", card.transform, null),
+            "valueText", AddText("Value", card.transform),
             "shieldImage", AddImage("Shield", card.transform, "Shield", false),
             "selectedMarker", AddImage("Selected", card.transform, "Selected", false).gameObject);
         return card;

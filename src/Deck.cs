@@ -5,6 +5,7 @@ using UnityEngine;
 /// Every card of the run. StoreCopy remembers the cards and RevertToCopy brings each of them back
 /// from the hand, the boards and the discard pile. DrawCard takes a random card out, and an empty
 /// deck first takes back the cards discarded since. In the select state a click picks a card.
+/// The cards lie in rows from the top of the deck's RectTransform, whose height fits them.
 /// </summary>
 public class Deck : VisualCardCollection
 {
@@ -31,6 +32,23 @@ public class Deck : VisualCardCollection
             }
         }
         UpdateCardPositions();
+    }
+
+    // Each row holds as many cards as the deck's width fits, xSpacing apart and from the edges.
+    public override void UpdateCardPositions()
+    {
+        RectTransform rect = (RectTransform)transform;
+        Vector2 cardSize = ((RectTransform)PlayerManager.instance.cardInstancePrefab.transform).sizeDelta;
+        float spacing = GetXSpacing();
+        int perRow = (int)((rect.sizeDelta.x - spacing) / (cardSize.x + spacing));
+        for (int i = 0; i < cards.Count; i++)
+        {
+            float offset = i % perRow - (perRow - 1) / 2f;
+            cards[i].transform.localPosition = new Vector3(offset * (cardSize.x + spacing), -spacing - cardSize.y / 2 - i / perRow * (cardSize.y + spacing), 0);
+            cards[i].transform.localRotation = Quaternion.identity;
+        }
+        int rows = (cards.Count + perRow - 1) / perRow;
+        rect.sizeDelta = new Vector2(rect.sizeDelta.x, spacing + rows * (cardSize.y + spacing));
     }
 
     public CardInstance DrawCard()

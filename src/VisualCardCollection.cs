@@ -109,7 +109,7 @@ public class VisualCardCollection : MonoBehaviour, IDropHandler
         twist = newTwist;
     }
 
-    public void UpdateCardPositions()
+    public virtual void UpdateCardPositions()
     {
         for (int i = 0; i < cards.Count; i++)
         {

@@ -127,6 +127,8 @@ public class ResultTests : GameTest
         List<string> after = DeckCards();
         Assert.Equal(36, after.Count);
         Assert.InRange(after.Where((c, i) => c != before[i]).Count(), 1, 2);
+        // The deck view scrolled down to a changed card's row, below the top.
+        Assert.InRange(Find<UnityEngine.UI.ScrollRect>("Canvas/DeckView/Scroll").verticalNormalizedPosition, 0.01f, 0.99f);
         Assert.Equal(0, ViewX());
         Assert.Empty(Lines(Book + "Result"));
     }

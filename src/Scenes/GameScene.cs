@@ -123,6 +123,7 @@ public static class GameScene
     private static GameObject CardPrefab()
     {
         GameObject card = Host.Prefab("Card");
+        ((RectTransform)card.transform).sizeDelta = new Vector2(100, 150);
         CardInstance cardInstance = card.AddComponent<CardInstance>();
         card.AddComponent<Button>().onClick.AddPersistentListener(cardInstance.Clicked);
         Serialized.Set(cardInstance, "backgroundImage", card.AddComponent<Image>(), "cardImage", AddImage("Picture", card.transform, null),

@@ -153,6 +153,9 @@ public class TalismanVisualCollection : MonoBehaviour {
 
         if (!talismanUpgraded[i])
         {
+            // One pick per upgrade: upgrade mode ends here, so a click while the upgrade plays
+            // upgrades nothing more.
+            inUpgradeMode = false;
             StartCoroutine(UpgradeTalisman(i));
         }
         
@@ -220,7 +223,7 @@ public class TalismanVisualCollection : MonoBehaviour {
         // The wait scales with animation time, like the animator speed.
         yield return new WaitForSeconds(0.3f * PlayerManager.instance.GetAnimationTime());
 
-        // Leaving upgrade mode also ends the spin coroutines.
+        // Hides the upgrade rings; the spin coroutines ended with the pick.
         SetUpgradeMode(false);
         Destroy(anim);
 

@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -41,8 +42,11 @@ public class FightTests : GameTest
         Assert.Equal(36, DeckCards().Count);
 
         string icon = TalismanIcons()[0];
-        Click(Book + "Talismans/Talisman(Clone)#0/Visual/Icon");
+        Assert.True(Host.Click(Book + "Talismans/Talisman(Clone)#0/Visual/Icon"));
+        // A second pick while the first upgrade plays upgrades nothing more.
+        Click(Book + "Talismans/Talisman(Clone)#1/Visual/Icon");
         Assert.Equal(icon + "Upgraded", TalismanIcons()[0]);
+        Assert.DoesNotContain(TalismanIcons().Skip(1), i => i.EndsWith("Upgraded"));
         Assert.Equal(Named(icon).GetAttack(true) + "", Lines(Book + "Talismans/Talisman(Clone)#0/Description/Attack/")[0].Split('"')[1]);
         Assert.Empty(Lines(Book + "Result"));
         Assert.All(ClickableEvents(), e => Assert.Contains("Step(Clone)#1/", e));

@@ -529,9 +529,9 @@ public class OverworldManager : BoardInteraction
 
         //Empty the menu panel of options
         //Destroy any and all option children
-        foreach (Transform option1 in textEncounterOptionsParent)
+        foreach (Transform child in textEncounterOptionsParent)
         {
-            Destroy(option1.gameObject);
+            Destroy(child.gameObject);
         }
 
         // Add cards gained back to the player

@@ -514,7 +514,7 @@ public class PlayerManager : MonoBehaviour
     {
         // Health is shown as a fill fraction, e.g. 15 of 20 gives 0.75; a max health of 0 would
         // give NaN or infinity.
-        playerHealthDisplay.fillAmount = (float)stats.GetHealth() / (float)stats.GetMaxHealth();
+        playerHealthDisplay.fillAmount = (float)stats.GetHealth() / stats.GetMaxHealth();
         playerHealthTextDisplay.text = stats.GetHealth() + "\n" + stats.GetMaxHealth();
 
         if (stats.block > 0)
